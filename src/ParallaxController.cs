@@ -202,8 +202,8 @@ public class ParallaxController : MonoBehaviour
 
     public void AddLayer(ParallaxLayer layer)
     {
-        // A new layer starts at the controller's current offset instead of at zero.
-        layer.Moved = Moved;
+        // A new layer starts at the controller's current offset, negated like every other layer.
+        layer.Moved = -Moved;
         layers.Add(layer);
     }
 

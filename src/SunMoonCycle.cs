@@ -24,14 +24,13 @@ public class SunMoonCycle : MonoBehaviour
     void Screen_OnResolutionChanged()
     {
         Vector3 scaleRatio = new Vector3(screen.Ratio, 1, 1);
-        // Vector3.Scale on the returned struct copy changes nothing on the transform, and the same
-        // holds for the two lines below.
-        tr.localScale.Scale(scaleRatio);
+        // The scaled copies are assigned back, so the transform stretches with the screen ratio.
+        tr.localScale = Vector3.Scale(tr.localScale, scaleRatio);
         // The sun and moon get the inverse x scale so they keep their aspect inside the stretched
         // parent.
         scaleRatio.x = 1 / scaleRatio.x;
-        sunRef.localScale.Scale(scaleRatio);
-        moonRef.localScale.Scale(scaleRatio);
+        sunRef.localScale = Vector3.Scale(sunRef.localScale, scaleRatio);
+        moonRef.localScale = Vector3.Scale(moonRef.localScale, scaleRatio);
     }
 
     public void UpdatePositions(float progress)

@@ -1,0 +1,6 @@
+/// <summary>
+/// Pool of one character prefab.
+/// </summary>
+public class CharacterPool : BehaviourPoolCmp<CharacterCtrl, CharacterSpawnContext>
+{
+}

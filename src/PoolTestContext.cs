@@ -1,0 +1,3 @@
+public struct PoolTestContext : ISpawnContext
+{
+}
