@@ -39,6 +39,14 @@ namespace Zenject
             {
                 byType.Add(binding.Type, binding);
                 Bindings.Add(binding);
+                if (binding.Interfaces)
+                {
+                    // Each interface resolves to the first binding that offers it.
+                    foreach (Type iface in binding.Type.GetInterfaces())
+                    {
+                        byType.TryAdd(iface, binding);
+                    }
+                }
             }
         }
 
