@@ -23,11 +23,6 @@ public class TimerController : ITickable
     bool isUp;
 
     /// <summary>
-    /// Normal counts down and Increasing fills up; it only tells the GUI how to draw the timer.
-    /// </summary>
-    public EMode Mode { get; private set; }
-
-    /// <summary>
     /// Elapsed time over the maximum, 0..1.
     /// </summary>
     public float TimeNormalized
@@ -40,9 +35,11 @@ public class TimerController : ITickable
         }
     }
 
+    /// <summary>
+    /// Normal counts down and Increasing fills up on screen; both count the same time here.
+    /// </summary>
     public void SetupTimer(EMode mode, float max)
     {
-        Mode = mode;
         this.max = max;
         elapsed = 0f;
         isUp = false;

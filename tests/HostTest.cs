@@ -1,0 +1,28 @@
+using System;
+using System.IO;
+using Xunit;
+
+// The engine stand-in is static, so tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Starts the game in the host, as the example does, in its own profile folder.
+/// </summary>
+public abstract class HostTest : IDisposable
+{
+    protected readonly string Data = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+    protected readonly GameHost Host;
+
+    protected HostTest()
+    {
+        UnityEngine.Random.InitState(1);
+        Host = new GameHost(Data);
+    }
+
+    public void Dispose()
+    {
+        Host.Dispose();
+        if (Directory.Exists(Data))
+            Directory.Delete(Data, true);
+    }
+}
