@@ -48,11 +48,6 @@ namespace DG.Tweening
             return this;
         }
 
-        public bool IsPlaying()
-        {
-            return alive;
-        }
-
         public void Kill(bool complete = false)
         {
             if (!alive)

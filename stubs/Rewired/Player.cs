@@ -8,7 +8,6 @@ namespace Rewired
         private readonly HashSet<int> device = new HashSet<int>();
         private readonly HashSet<int> held = new HashSet<int>();
         private readonly HashSet<int> down = new HashSet<int>();
-        private readonly HashSet<int> up = new HashSet<int>();
         private readonly Dictionary<int, float> axes = new Dictionary<int, float>();
 
         internal Player()
@@ -23,11 +22,6 @@ namespace Rewired
         public bool GetButton(int actionId)
         {
             return held.Contains(actionId);
-        }
-
-        public bool GetButtonUp(int actionId)
-        {
-            return up.Contains(actionId);
         }
 
         public float GetAxis(int actionId)
@@ -58,19 +52,11 @@ namespace Rewired
         internal void Sample()
         {
             down.Clear();
-            up.Clear();
             foreach (int action in device)
             {
                 if (!held.Contains(action))
                 {
                     down.Add(action);
-                }
-            }
-            foreach (int action in held)
-            {
-                if (!device.Contains(action))
-                {
-                    up.Add(action);
                 }
             }
             held.Clear();

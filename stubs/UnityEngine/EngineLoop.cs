@@ -20,7 +20,6 @@ public static class EngineLoop
         frame++;
         Time.unscaledDeltaTime = dt;
         Time.deltaTime = dt * Time.timeScale;
-        Time.time += Time.deltaTime;
         FrameStarted?.Invoke();
 
         List<Component> all = new List<Component>();
@@ -65,7 +64,6 @@ public static class EngineLoop
         Resetting?.Invoke();
         SceneManager.Clear();
         Resources.cache.Clear();
-        Time.time = 0;
         Time.timeScale = 1;
     }
 

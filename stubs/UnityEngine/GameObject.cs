@@ -12,8 +12,6 @@ public sealed class GameObject : Object
     internal readonly string sceneName = SceneManager.loading;
     internal bool active = true, dying;
 
-    public GameObject() : this("New Game Object") { }
-
     public GameObject(string name)
     {
         objName = name;

@@ -17,11 +17,6 @@ public static class JsonUtility
         return JsonConvert.SerializeObject(obj, Settings(prettyPrint));
     }
 
-    public static T FromJson<T>(string json)
-    {
-        return JsonConvert.DeserializeObject<T>(json, Settings(false));
-    }
-
     /// <summary>Fills objectToOverwrite; nested objects are kept and filled, arrays and lists are replaced.</summary>
     public static void FromJsonOverwrite(string json, object objectToOverwrite)
     {

@@ -14,15 +14,10 @@ public struct Vector2
     public static Vector2 zero => new Vector2(0, 0);
     public static Vector2 one => new Vector2(1, 1);
     public static Vector2 right => new Vector2(1, 0);
-    public static Vector2 left => new Vector2(-1, 0);
-    public static Vector2 up => new Vector2(0, 1);
 
     public float magnitude => (float)Math.Sqrt(x * x + y * y);
     public Vector2 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
 
-    public void Scale(Vector2 s) { x *= s.x; y *= s.y; }
-    public static Vector2 Scale(Vector2 a, Vector2 b) => new Vector2(a.x * b.x, a.y * b.y);
-    public static Vector2 Lerp(Vector2 a, Vector2 b, float t) => a + (b - a) * Mathf.Clamp01(t);
     public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
 
     public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
@@ -47,20 +42,15 @@ public struct Vector3
     public float x, y, z;
 
     public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-    public Vector3(float x, float y) : this(x, y, 0) { }
 
     public static Vector3 zero => new Vector3(0, 0, 0);
     public static Vector3 one => new Vector3(1, 1, 1);
     public static Vector3 right => new Vector3(1, 0, 0);
-    public static Vector3 left => new Vector3(-1, 0, 0);
-    public static Vector3 up => new Vector3(0, 1, 0);
 
     public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
     public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
 
-    public void Scale(Vector3 s) { x *= s.x; y *= s.y; z *= s.z; }
     public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
-    public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * Mathf.Clamp01(t);
     public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
 
     public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
@@ -92,12 +82,6 @@ public struct Quaternion
         double h = angle * Math.PI / 360;
         float s = (float)Math.Sin(h);
         return new Quaternion(n.x * s, n.y * s, n.z * s, (float)Math.Cos(h));
-    }
-
-    /// <summary>Rotates z degrees around z, then x around x, then y around y (the engine's order).</summary>
-    public static Quaternion Euler(float x, float y, float z)
-    {
-        return AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, new Vector3(0, 0, 1));
     }
 
     internal static Quaternion Inverse(Quaternion q)
@@ -171,8 +155,6 @@ public struct Bounds
 
 public static class Mathf
 {
-    public const float PI = (float)Math.PI;
-    public const float Epsilon = float.Epsilon;
 
     public static float Max(float a, float b) => a > b ? a : b;
     public static int Max(int a, int b) => a > b ? a : b;
@@ -183,19 +165,8 @@ public static class Mathf
     public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
     public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
     public static float Clamp01(float value) => Clamp(value, 0, 1);
-    public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
     public static float Repeat(float t, float length) => Clamp(t - (float)Math.Floor(t / length) * length, 0, length);
     public static float Round(float f) => (float)Math.Round(f);
     public static int RoundToInt(float f) => (int)Math.Round(f);
     public static int FloorToInt(float f) => (int)Math.Floor(f);
-    public static int CeilToInt(float f) => (int)Math.Ceiling(f);
-    public static float Sign(float f) => f >= 0 ? 1 : -1;
-    public static float Sin(float f) => (float)Math.Sin(f);
-    public static float Cos(float f) => (float)Math.Cos(f);
-    public static float Sqrt(float f) => (float)Math.Sqrt(f);
-
-    public static bool Approximately(float a, float b)
-    {
-        return Math.Abs(b - a) < Math.Max(1E-06f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8);
-    }
 }

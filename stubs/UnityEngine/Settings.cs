@@ -9,7 +9,6 @@ public static class Time
 {
     public static float deltaTime { get; internal set; }
     public static float unscaledDeltaTime { get; internal set; }
-    public static float time { get; internal set; }
     public static float timeScale { get; set; } = 1;
 }
 

@@ -1,0 +1,309 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+using S = HeroStampQueue.EState;
+using M = EGameplayModeState;
+
+public abstract class FlowTest : HostTest
+{
+    protected GameFsm Fsm => Host.Get<GameFsm>();
+    protected GameplayModeFsm Mode => Host.Get<GameplayModeFsm>();
+    protected GameplayModeController Ctrl => Host.Get<GameplayModeController>();
+    protected Player Player => Host.Get<Player>();
+    protected QuestCtrl Quest => Host.Get<QuestCtrl>();
+    protected Profile Profile => Host.Get<Profile>();
+
+    protected void Play() => Fsm.ChangeState(EGameState.Gameplay);
+    protected void Wait(float s) => Host.RunUntil(() => false, s);
+    protected void Act(bool right) => Host.Press(right ? RewiredConsts.Action.Right : RewiredConsts.Action.Left);
+
+    // The strategy takes the input flag on its next LateTick, hence the extra frame.
+    protected void PlayUntilInput()
+    {
+        Assert.True(Host.RunUntil(() => Ctrl.CalcIsInputAllowed, 10f));
+        Host.Frame();
+    }
+
+    // Answers right until the character on stage is new (or seen).
+    protected void PlayTo(bool isNew)
+    {
+        for (PlayUntilInput(); Ctrl.IsRightCorrect != isNew; PlayUntilInput())
+            Act(Ctrl.IsRightCorrect);
+    }
+
+    // Returns on the frame the hug is scored.
+    protected void Hug()
+    {
+        int score = Player.Score.Value;
+        PlayTo(true);
+        Act(true);
+        Assert.True(Host.RunUntil(() => Player.Score.Value > score, 5f));
+    }
+
+    // Ends the current mode's time (the day in the main mode, the minigame's in a minigame).
+    protected void EndMode()
+    {
+        Host.Get<TimerController>().SetupTimer(TimerController.EMode.Normal, 0.01f);
+        Host.Frame();
+    }
+
+    protected List<S> Stamps() => (List<S>)typeof(HeroStampQueue)
+        .GetField("states", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Host.Get<CharacterQueue>().Stamps);
+
+    // A new host in the same profile folder, as the next session of the game.
+    protected GameHost Reboot()
+    {
+        Host.Dispose();
+        GameHost host = new GameHost(Data);
+        host.Dispose();
+        return host;
+    }
+}
+
+public class FlowMainModeTests : FlowTest
+{
+    [Fact]
+    public void RightHugsNewLeftWalksSeenAway()
+    {
+        int hugged = 0, away = 0;
+        Ctrl.OnHugged += () => hugged++;
+        Ctrl.OnWalkedAway += () => away++;
+        Play();
+        Hug();
+        Assert.Equal(1, Player.Score.Value);
+        Assert.Equal(1, hugged);
+        Assert.Equal(new[] { S.Single }, Stamps());
+
+        PlayTo(false);
+        int score = Player.Score.Value, round = Player.Round.Value, n = Stamps().Count;
+        away = 0;
+        Act(false);
+        Assert.True(Host.RunUntil(() => away == 1, 5f));
+        Assert.Equal(score, Player.Score.Value);
+        Assert.Equal(round + 1, Player.Round.Value);
+        Assert.Equal(S.Single, Stamps()[n]);
+        PlayUntilInput();
+        Assert.Equal(EGameState.Gameplay, Fsm.CurrentState);
+    }
+
+    [Fact]
+    public void WrongChoiceEitherWayEndsTheGame()
+    {
+        Play();
+        PlayUntilInput();
+        Assert.True(Ctrl.IsRightCorrect);
+        Act(false);
+        Assert.True(Host.RunUntil(() => Fsm.CurrentState == EGameState.GameOver, 2f));
+        Assert.Equal(new[] { S.Gray }, Stamps());
+
+        Fsm.ChangeState(EGameState.Menu);
+        Play();
+        PlayTo(false);
+        int score = Player.Score.Value;
+        Act(true);
+        Assert.True(Host.RunUntil(() => Fsm.CurrentState == EGameState.GameOver, 2f));
+        Assert.Equal(score, Player.Score.Value);
+        Assert.Contains(S.LeftRight, Stamps());
+    }
+}
+
+public class FlowModeTests : FlowTest
+{
+    [Fact]
+    public void ContinueCompletesAfterHalfASecond()
+    {
+        Play();
+        PlayUntilInput();
+        EndMode();
+        Assert.True(Mode.IsMinigame(Mode.CurrentState));
+        EndMode();
+        Assert.Equal(M.Continue, Mode.CurrentState);
+        Wait(0.4f);
+        Assert.Equal(M.Continue, Mode.CurrentState);
+        Assert.Equal(1, Player.Day.Value);
+        Assert.True(Host.RunUntil(() => Mode.CurrentState == M.OneCharacter, 0.2f));
+        Assert.Equal(2, Player.Day.Value);
+    }
+
+    [Fact]
+    public void CloversAreBankedOnlyWhenLeavingAMinigame()
+    {
+        Play();
+        PlayUntilInput();
+        Player.CloversInMinigame.Value = 5;
+        EndMode();
+        Assert.True(Mode.IsMinigame(Mode.CurrentState));
+        Assert.Equal(0, Player.CloversPicked.Value);
+        Assert.Equal(0, Player.CloversInMinigame.Value);
+
+        Player.CloversInMinigame.Value = 7;
+        EndMode();
+        Assert.Equal(M.Continue, Mode.CurrentState);
+        Assert.Equal(7, Player.CloversPicked.Value);
+        Assert.Equal(0, Player.CloversInMinigame.Value);
+    }
+
+    [Fact]
+    public void RandomMinigameDoesNotRepeatTheLastOne()
+    {
+        M last = Ctrl.GetRandomMinigame();
+        for (int i = 0; i < 30; i++)
+        {
+            M next = Ctrl.GetRandomMinigame();
+            Assert.True(Mode.IsMinigame(next));
+            Assert.NotEqual(last, next);
+            last = next;
+        }
+        // A table with one minigame gives it again.
+        GameHost.Set(Host.Get<RepoModeChance>(), "modes", new[] { M.Rain });
+        GameHost.Set(Host.Get<RepoModeChance>(), "weights", new[] { 1f });
+        Assert.Equal(M.Rain, Ctrl.GetRandomMinigame());
+        Assert.Equal(M.Rain, Ctrl.GetRandomMinigame());
+    }
+
+    [Fact]
+    public void PauseStopsTickAndInput()
+    {
+        TimerController timer = Host.Get<TimerController>();
+        Play();
+        PlayUntilInput();
+        Ctrl.IsPaused = true;
+        Host.Frame();
+        float time = timer.TimeNormalized;
+        Act(true);
+        Wait(1f);
+        Assert.Equal(0, Player.Round.Value);
+        Assert.Equal(time, timer.TimeNormalized);
+
+        Ctrl.IsPaused = false;
+        Host.Frame();
+        Act(true);
+        Assert.Equal(1, Player.Round.Value);
+        Ctrl.IsPaused = true;
+        Assert.True(Host.RunUntil(() => Ctrl.HeroOther.Value.IsKissed, 3f));
+        Host.Frame();
+        Assert.Equal(0, Player.Score.Value);
+        Ctrl.IsPaused = false;
+        Host.Frame();
+        Assert.Equal(1, Player.Score.Value);
+    }
+
+    [Fact]
+    public void TutorialOnlySpringsBackAWrongSwipe()
+    {
+        GuiMgr gui = Host.Get<GuiMgr>();
+        Play();
+        PlayUntilInput();
+        Assert.True(Ctrl.IsRightCorrect);
+        gui.Open(gui.ScreensUi.Tutorial);
+        Input.mousePosition = new Vector3(500f, 0f, 0f);
+        Input.SetMouseButton(0, true);
+        Host.Frame();
+        Input.mousePosition = new Vector3(300f, 0f, 0f);
+        Wait(0.1f);
+        Assert.True(Player.Character.SpringDisplacement < -1f);
+        Input.SetMouseButton(0, false);
+        Wait(0.5f);
+        Assert.Equal(0f, Player.Character.SpringDisplacement);
+        Assert.Equal(0, Player.Round.Value);
+        Assert.Empty(Stamps());
+        Assert.Equal(EGameState.Gameplay, Fsm.CurrentState);
+
+        Act(true);
+        Assert.Equal(1, Player.Round.Value);
+    }
+}
+
+public class FlowQuestTests : FlowTest
+{
+    [Fact]
+    public void HugsCompleteTheFirstQuestWhichIsSaved()
+    {
+        Quest q = Quest.Current;
+        Assert.Equal((EQuestType.SingleHugs, HeroId.Pippa), (q.Objective, q.Hero));
+        int prize = q.Prize;
+        Play();
+        for (int i = q.Value; i > 0; i--)
+            Hug();
+        Wait(0.05f);
+        Assert.Equal(0, Profile.QuestsCompleted.Value);
+        Assert.True(Host.RunUntil(() => Profile.QuestsCompleted.Value == 1, 0.1f));
+        Assert.Equal(prize, Player.CloversPicked.Value);
+        Assert.Equal(1, Profile.HeroQuestRank.GetRank(HeroId.Pippa));
+        Assert.Equal(EQuestType.SingleHelps, Quest.Current.Objective);
+        int value = Quest.Current.Value;
+
+        GameHost next = Reboot();
+        Profile p = next.Get<Profile>();
+        q = next.Get<QuestCtrl>().Current;
+        Assert.Equal(1, p.QuestsCompleted.Value);
+        Assert.Equal(1, p.HeroQuestRank.GetRank(HeroId.Pippa));
+        Assert.Equal((EQuestType.SingleHelps, HeroId.Pippa, value), (q.Objective, q.Hero, q.Value));
+    }
+
+    [Fact]
+    public void PrizeWaitsForTheMainMode()
+    {
+        Play();
+        for (int i = Quest.Current.Value; i > 0; i--)
+            Hug();
+        EndMode();
+        Wait(1f);
+        EndMode();
+        Assert.Equal(M.Continue, Mode.CurrentState);
+        Assert.Equal(0, Profile.QuestsCompleted.Value);
+        Assert.True(Host.RunUntil(() => Mode.CurrentState == M.OneCharacter, 1f));
+        Assert.True(Host.RunUntil(() => Profile.QuestsCompleted.Value == 1, 0.2f));
+    }
+
+    [Fact]
+    public void DailyCapStopsProgress()
+    {
+        Profile.QuestsCompletedToday.Value = ObservableRank.MaxRank;
+        Play();
+        for (int i = Quest.Current.Value; i > 0; i--)
+            Hug();
+        Wait(0.5f);
+        Assert.Equal(0, Profile.QuestsCompleted.Value);
+        Assert.Equal(0, Player.CloversPicked.Value);
+    }
+
+    [Fact]
+    public void QuestsResetAfterTheirTimeOnEnteringMenu()
+    {
+        int made = 0;
+        Quest.OnNewQuest += () => made++;
+        Profile.QuestsCompleted.Value = 1;
+        Profile.QuestsCompletedToday.Value = ObservableRank.MaxRank;
+        Profile.QuestResetTime.Value = Timestamp.InFuture(TimeSpan.FromHours(1));
+        Fsm.ChangeState(EGameState.Menu);
+        Assert.Equal((0, 0, EQuestType.SingleHugs), (made, Profile.QuestResets.Value, Quest.Current.Objective));
+
+        Profile.QuestResetTime.Value = Timestamp.Now() - 1;
+        Fsm.ChangeState(EGameState.Menu);
+        Assert.Equal((1, 1, EQuestType.SingleHelps), (made, Profile.QuestResets.Value, Quest.Current.Objective));
+        Assert.True(Profile.QuestResetTime.Value > Timestamp.Now());
+        Assert.False(Quest.CompletedToday);
+    }
+
+    [Fact]
+    public void SavedQuestIsRestoredOrRecreatedWhenCorrupted()
+    {
+        Profile.QuestHero.Value = 2;
+        Profile.QuestObjective.Value = (int)EQuestType.SingleDays;
+        Profile.QuestValue.Value = 4;
+        Profile.Save();
+        GameHost next = Reboot();
+        Quest q = next.Get<QuestCtrl>().Current;
+        Assert.Equal((EQuestType.SingleDays, (HeroId)2, 4), (q.Objective, q.Hero, q.Value));
+
+        next.Get<Profile>().QuestHero.Value = 99;
+        next.Get<Profile>().Save();
+        next = Reboot();
+        q = next.Get<QuestCtrl>().Current;
+        Assert.Equal((EQuestType.SingleHugs, HeroId.Pippa), (q.Objective, q.Hero));
+        Assert.Equal((int)HeroId.Pippa, next.Get<Profile>().QuestHero.Value);
+    }
+}
