@@ -3,7 +3,6 @@ using UnityEngine;
 /// <summary>
 /// Every hero, grouped by rarity, and the boss; a hero's HeroId is its index in the game.
 /// </summary>
-[CreateAssetMenu(fileName = "RepoHeroesAll", menuName = "ValraFen/RepoHeroesAll")]
 public sealed class RepoHeroesAll : ScriptableObject
 {
     [SerializeField] private CharacterSettingsFrame boss;
