@@ -54,6 +54,7 @@ public class QuestFactory {
             questCurrent.Rank < 0 || questCurrent.Rank >= ObservableRank.MaxRank ||
             questCurrent.Value < 0) {
             Debug.LogWarningFormat("Corrupted quest. Recreating. objective={0}, hero={1}, value={2}", questCurrent.Objective, questCurrent.Hero, questCurrent.Value);
+            questCurrent.Hero = HeroId.Incorrect;
             return null;
         }
 

@@ -305,5 +305,20 @@ public class FlowQuestTests : FlowTest
         q = next.Get<QuestCtrl>().Current;
         Assert.Equal((EQuestType.SingleHugs, HeroId.Pippa), (q.Objective, q.Hero));
         Assert.Equal((int)HeroId.Pippa, next.Get<Profile>().QuestHero.Value);
+
+        // After the first quest the hero carries over, so the corrupt one must not.
+        next.Get<Profile>().QuestsCompleted.Value = 1;
+        next.Get<Profile>().QuestHero.Value = 77;
+        next.Get<Profile>().QuestResetTime.Value = Timestamp.InFuture(TimeSpan.FromHours(1));
+        next.Get<Profile>().Save();
+        next = Reboot();
+        q = next.Get<QuestCtrl>().Current;
+        Assert.True(q.Hero > HeroId.Empty && (int)q.Hero < next.Get<RepoHeroesAll>().Count, q.ToString());
+        System.IO.StringWriter log = new System.IO.StringWriter();
+        System.IO.TextWriter console = Console.Out;
+        Console.SetOut(log);
+        try { next = Reboot(); } finally { Console.SetOut(console); }
+        Assert.DoesNotContain("Corrupted quest", log.ToString());
+        Assert.Equal(q.Hero, next.Get<QuestCtrl>().Current.Hero);
     }
 }
