@@ -26,11 +26,15 @@ public abstract class FlowTest : HostTest
         Host.Frame();
     }
 
-    // Answers right until the character on stage is new (or seen).
+    // Answers right until the character on stage is new (or seen); fails after 30 characters.
     protected void PlayTo(bool isNew)
     {
+        int n = 0;
         for (PlayUntilInput(); Ctrl.IsRightCorrect != isNew; PlayUntilInput())
+        {
+            Assert.True(++n < 30, "no " + (isNew ? "new" : "seen") + " character in 30");
             Act(Ctrl.IsRightCorrect);
+        }
     }
 
     // Returns on the frame the hug is scored.
@@ -49,16 +53,15 @@ public abstract class FlowTest : HostTest
         Host.Frame();
     }
 
-    protected List<S> Stamps() => (List<S>)typeof(HeroStampQueue)
-        .GetField("states", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Host.Get<CharacterQueue>().Stamps);
+    protected List<S> Stamps() => StampField<S>("states");
+    protected List<T> StampField<T>(string name) => (List<T>)typeof(HeroStampQueue)
+        .GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Host.Get<CharacterQueue>().Stamps);
 
     // A new host in the same profile folder, as the next session of the game.
     protected GameHost Reboot()
     {
         Host.Dispose();
-        GameHost host = new GameHost(Data);
-        host.Dispose();
-        return host;
+        return Host = new GameHost(Data);
     }
 }
 
@@ -102,10 +105,13 @@ public class FlowMainModeTests : FlowTest
         Play();
         PlayTo(false);
         int score = Player.Score.Value;
+        // The seen character's own stamp turns LeftRight; no stamp is added.
+        List<S> stamps = new List<S>(Stamps());
+        stamps[StampField<QueueHeroId>("ids").LastIndexOf(Host.Get<CharacterQueue>().GetLast())] = S.LeftRight;
         Act(true);
         Assert.True(Host.RunUntil(() => Fsm.CurrentState == EGameState.GameOver, 2f));
         Assert.Equal(score, Player.Score.Value);
-        Assert.Contains(S.LeftRight, Stamps());
+        Assert.Equal(stamps, Stamps());
     }
 }
 
@@ -286,6 +292,90 @@ public class FlowQuestTests : FlowTest
         Assert.Equal((1, 1, EQuestType.SingleHelps), (made, Profile.QuestResets.Value, Quest.Current.Objective));
         Assert.True(Profile.QuestResetTime.Value > Timestamp.Now());
         Assert.False(Quest.CompletedToday);
+    }
+
+    // The next session starts with this saved quest and selected hero; a new hero each time keeps
+    // its rank valid.
+    void SetQuest(EQuestType type, int value, HeroId hero, HeroId selected)
+    {
+        Profile.QuestObjective.Value = (int)type;
+        Profile.QuestValue.Value = value;
+        Profile.QuestHero.Value = (int)hero;
+        Profile.CharacterSelectedId.Value = (int)selected;
+        Profile.QuestsCompleted.Value = 0;
+        Profile.QuestsCompletedToday.Value = 0;
+        Profile.Save();
+        Reboot();
+        Assert.Equal((type, hero, value), (Quest.Current.Objective, Quest.Current.Hero, Quest.Current.Value));
+    }
+
+    bool Completed() => Host.RunUntil(() => Profile.QuestsCompleted.Value == 1, 0.3f);
+    void Help() => Host.Press(RewiredConsts.Action.Spell);
+
+    // A day in the main mode, its minigame and Continue.
+    void Day()
+    {
+        PlayUntilInput();
+        EndMode();
+        EndMode();
+        Assert.True(Host.RunUntil(() => Mode.CurrentState == M.OneCharacter, 1f));
+    }
+
+    [Fact]
+    public void EachObjectiveCountsOnlyItsOwnProgressForTheQuestHero()
+    {
+        // Another hero selected: no progress.
+        SetQuest(EQuestType.SingleHelps, 1, (HeroId)2, HeroId.Pippa);
+        Play();
+        PlayUntilInput();
+        Help();
+        Assert.False(Completed());
+
+        // Single counters: one short of the value is not enough.
+        foreach ((EQuestType type, Action act, HeroId hero) in new (EQuestType, Action, HeroId)[] {
+            (EQuestType.SingleHelps, Help, (HeroId)2), (EQuestType.SingleDays, Day, (HeroId)3) })
+        {
+            SetQuest(type, 2, hero, hero);
+            Play();
+            PlayUntilInput();
+            act();
+            Assert.False(Completed());
+            act();
+            Assert.True(Completed());
+        }
+
+        // Cumulative counters are kept across games and reset on completion.
+        foreach ((EQuestType type, Action act, Func<int> counter, HeroId hero) in new (EQuestType, Action, Func<int>, HeroId)[] {
+            (EQuestType.CumulativeHugs, Hug, () => Profile.CumulativeScore.Value, (HeroId)4),
+            (EQuestType.CumulativeHelps, Help, () => Profile.CumulativeHelps.Value, (HeroId)5),
+            (EQuestType.CumulativeDays, Day, () => Profile.CumulativeDays.Value, (HeroId)6) })
+        {
+            SetQuest(type, 2, hero, hero);
+            Play();
+            PlayUntilInput();
+            act();
+            Fsm.ChangeState(EGameState.Menu);
+            Assert.Equal(1, counter());
+            Play();
+            PlayUntilInput();
+            act();
+            Assert.True(Completed());
+            Assert.Equal(0, counter());
+        }
+
+        // ParticularHug: only a hug of the hero in Value completes it.
+        SetQuest(EQuestType.ParticularHug, 0, (HeroId)7, (HeroId)7);
+        HeroId hugged = HeroId.Incorrect;
+        Player.OnHuggedSomeone += h => hugged = h.Hero;
+        Play();
+        PlayUntilInput();
+        // The target is the next of the 8 heroes after the first one on stage.
+        Quest.Current.Value = (int)Host.Get<CharacterQueue>().GetLast().Hero % 8 + 1;
+        Hug();
+        Assert.False(Completed());
+        while (hugged != (HeroId)Quest.Current.Value)
+            Hug();
+        Assert.True(Completed());
     }
 
     [Fact]

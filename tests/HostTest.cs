@@ -11,7 +11,7 @@ using Xunit;
 public abstract class HostTest : IDisposable
 {
     protected readonly string Data = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-    protected readonly GameHost Host;
+    protected GameHost Host;
 
     protected HostTest()
     {

@@ -73,6 +73,18 @@ public class PartsTests : HostTest
         Assert.Same(c, next);
         Assert.Equal("BrunoHead", head.name);
         Assert.Same(head, headSlot.GetComponentInChildren<CharacterPartCtrl>());
+
+        // A head reaching 15 px further left than the body (-45 against -30) widens the character
+        // and moves its pivot right by as much.
+        next.Settings = new CharacterSettingsFrame
+        {
+            GlobalID = (HeroId)9,
+            Name = "Leaning",
+            Body = new CharacterPartSettingsBodyFrame { Name = "LeaningBody", Width = 60, Height = 40, PivotInSize = new Vector2(30, 0), HeadSlot = new Vector2(-10, 40) },
+            Head = new CharacterPartSettingsHeadFrame { Name = "LeaningHead", Width = 70, Height = 50, PivotInSize = new Vector2(35, 0) },
+        };
+        Assert.Equal(75f, next.Width);
+        Assert.Equal(45f, next.PivotInSize.x);
     }
 
     [Fact]
@@ -220,6 +232,7 @@ public class PartsTests : HostTest
             orders[n] = string.Join(",", ids);
         }
         Assert.True(orders.Distinct().Count() > 1);
+        Assert.Same(loader.GetWorldSettings(0), loader.GetWorldSettings(repo.Count));
 
         WorldSettings w1 = null;
         Assert.Contains("Warning: World repeated", Log(() => w1 = loader.GetWorldSettings(repo.Count + 1)));
