@@ -29,16 +29,6 @@ public struct QueueHeroId : IEquatable<QueueHeroId>
         return (int)Hero;
     }
 
-    public static bool operator ==(QueueHeroId a, QueueHeroId b)
-    {
-        return a.Equals(b);
-    }
-
-    public static bool operator !=(QueueHeroId a, QueueHeroId b)
-    {
-        return !a.Equals(b);
-    }
-
     public override string ToString()
     {
         return Hero.ToString();

@@ -15,8 +15,6 @@ public class RandomTable<T>
         random = new System.Random(seed);
     }
 
-    public int Count { get { return items.Count; } }
-
     public void Clear(int seed)
     {
         items.Clear();

@@ -49,15 +49,6 @@ namespace DG.Tweening
             });
         }
 
-        public static Tweener To(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration)
-        {
-            return new Tweener(duration, () =>
-            {
-                Vector3 a = getter();
-                return t => setter(new Vector3(Lerp(a.x, endValue.x, t), Lerp(a.y, endValue.y, t), Lerp(a.z, endValue.z, t)));
-            });
-        }
-
         /// <summary>Exactly b at t = 1, so a finished tween lands on its end value.</summary>
         internal static float Lerp(float a, float b, float t)
         {

@@ -19,11 +19,6 @@ namespace Rewired
             return down.Contains(actionId);
         }
 
-        public bool GetButton(int actionId)
-        {
-            return held.Contains(actionId);
-        }
-
         public float GetAxis(int actionId)
         {
             float value;

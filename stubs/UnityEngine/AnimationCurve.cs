@@ -8,8 +8,6 @@ public struct Keyframe
 {
     public float time;
     public float value;
-
-    public Keyframe(float time, float value) { this.time = time; this.value = value; }
 }
 
 [Serializable]

@@ -3,20 +3,17 @@ namespace UnityEngine;
 
 public class Camera : Behaviour
 {
-    float aspectSet;
-
     public float orthographicSize { get; set; } = 5;
 
-    /// <summary>Screen width / height unless set.</summary>
+    /// <summary>Screen width / height.</summary>
     public float aspect
     {
-        get { return aspectSet > 0 ? aspectSet : (float)Screen.width / Screen.height; }
-        set { aspectSet = value; }
+        get { return (float)Screen.width / Screen.height; }
     }
 }
 
 public static class Screen
 {
     public static int width { get; set; } = 1920;
-    public static int height { get; set; } = 1080;
+    public static int height { get; } = 1080;
 }

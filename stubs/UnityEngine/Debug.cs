@@ -13,7 +13,6 @@ public static class Debug
     public static void LogWarningFormat(string format, params object[] args) { LogWarning(Format(format, args)); }
     public static void LogWarningFormat(Object context, string format, params object[] args) { LogWarning(Format(format, args)); }
     public static void LogErrorFormat(string format, params object[] args) { LogError(Format(format, args)); }
-    public static void LogErrorFormat(Object context, string format, params object[] args) { LogError(Format(format, args)); }
 
     static string Format(string format, object[] args) => string.Format(CultureInfo.InvariantCulture, format, args);
 }

@@ -52,7 +52,7 @@ public static class EngineLoop
         }
     }
 
-    /// <summary>Destroys every live GameObject and clears time, scene, asset, coroutine and tween state.</summary>
+    /// <summary>Destroys every live GameObject, sets the time scale back to 1 and clears scene, asset, input, coroutine and tween state.</summary>
     public static void Reset()
     {
         while (GameObject.live.Count > 0)

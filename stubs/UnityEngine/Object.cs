@@ -52,8 +52,6 @@ public class Object
         }
     }
 
-    public static T Instantiate<T>(T original) where T : Object { return Instantiate(original, null, true); }
-
     public static T Instantiate<T>(T original, Transform parent) where T : Object { return Instantiate(original, parent, false); }
 
     /// <summary>Deep-copies the hierarchy of original (a GameObject or a component of it), remapping references inside it.</summary>

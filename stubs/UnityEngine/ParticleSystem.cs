@@ -10,7 +10,7 @@ public enum ParticleSystemTriggerEventType { Inside, Outside, Enter, Exit }
 
 public sealed class ParticleSystem : Component
 {
-    /// <summary>Host-set: emission spread in units (centred on the system), fall speed in units/s, lifetime in s.</summary>
+    /// <summary>Emission spread in units (centred on the system) and fall speed in units/s, set by the host; lifetime in s.</summary>
     public float width, fallSpeed = 1, lifetime = 5;
 
     uint seed;
@@ -45,8 +45,6 @@ public sealed class ParticleSystem : Component
         get { return seed; }
         set { seed = value; rng = null; }
     }
-
-    public bool isPaused => paused;
 
     public TriggerModule trigger => new TriggerModule(this);
 

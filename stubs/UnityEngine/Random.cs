@@ -14,8 +14,6 @@ public static class Random
     /// <summary>min inclusive, max exclusive (min when they are equal).</summary>
     public static int Range(int min, int max) => min < max ? rng.Next(min, max) : min;
 
-    public static float Range(float min, float max) => min + (max - min) * value;
-
     public static Vector2 insideUnitCircle
     {
         get

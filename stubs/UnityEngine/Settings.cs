@@ -30,10 +30,10 @@ public static class Application
 {
     public static string persistentDataPath { get; set; } = Path.Combine(Path.GetTempPath(), "persistent");
 
+    /// <summary>Nothing quits the stand-in host, so it is never raised.</summary>
+#pragma warning disable CS0067
     public static event Action quitting;
-
-    /// <summary>Raises quitting; the host decides when to stop running frames.</summary>
-    public static void Quit() { quitting?.Invoke(); }
+#pragma warning restore CS0067
 }
 
 public struct LayerMask

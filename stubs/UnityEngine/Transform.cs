@@ -37,14 +37,11 @@ public class Transform : Component, IEnumerable
     public Transform parent
     {
         get { return parentT; }
-        set { SetParent(value, true); }
     }
 
     public int childCount => children.Count;
 
     public Transform GetChild(int index) => children[index];
-
-    public void SetParent(Transform p) { SetParent(p, true); }
 
     /// <summary>worldPositionStays keeps the world position, rotation and scale; otherwise the local values are kept.</summary>
     public void SetParent(Transform p, bool worldPositionStays)
