@@ -404,11 +404,7 @@ public class FlowQuestTests : FlowTest
         next = Reboot();
         q = next.Get<QuestCtrl>().Current;
         Assert.True(q.Hero > HeroId.Empty && (int)q.Hero < next.Get<RepoHeroesAll>().Count, q.ToString());
-        System.IO.StringWriter log = new System.IO.StringWriter();
-        System.IO.TextWriter console = Console.Out;
-        Console.SetOut(log);
-        try { next = Reboot(); } finally { Console.SetOut(console); }
-        Assert.DoesNotContain("Corrupted quest", log.ToString());
+        Assert.DoesNotContain("Corrupted quest", Log(() => next = Reboot()));
         Assert.Equal(q.Hero, next.Get<QuestCtrl>().Current.Hero);
     }
 }

@@ -19,6 +19,16 @@ public abstract class HostTest : IDisposable
         Host = new GameHost(Data);
     }
 
+    // What the game logs while act runs.
+    protected static string Log(Action act)
+    {
+        TextWriter old = Console.Out;
+        StringWriter w = new StringWriter();
+        Console.SetOut(w);
+        try { act(); } finally { Console.SetOut(old); }
+        return w.ToString();
+    }
+
     public void Dispose()
     {
         Host.Dispose();

@@ -1,20 +1,10 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
 public class PartsTests : HostTest
 {
-    static string Log(Action act)
-    {
-        TextWriter old = Console.Out;
-        StringWriter w = new StringWriter();
-        Console.SetOut(w);
-        try { act(); } finally { Console.SetOut(old); }
-        return w.ToString();
-    }
-
     static T Find<T>(string name) where T : Component
     {
         return UnityEngine.Object.FindObjectsOfType<T>(true).First(c => c.name == name);
