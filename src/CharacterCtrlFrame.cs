@@ -291,7 +291,21 @@ public sealed class CharacterCtrlFrame : CharacterCtrl
         {
             headRef.Parent = HeadSlot;
             headRef.RotationPivot = bodyRef == null ? null : bodyRef.RotationTr;
+            UpdatePartState(headRef);
         }
+    }
+
+    /// <summary>
+    /// A newly spawned part takes on the state that the setters push to the parts.
+    /// </summary>
+    void UpdatePartState(CharacterPartCtrl part)
+    {
+        part.FacingRight = FacingRight;
+        part.IsPlayer = IsPlayer;
+        part.OrderHero = OrderHero;
+        part.Shade = Shade;
+        part.Animate = Animate;
+        part.gameObject.SetLayerRecursively(Layer);
     }
 
     void UpdateHeadSlotPos()
@@ -314,6 +328,7 @@ public sealed class CharacterCtrlFrame : CharacterCtrl
         bodyRef = poolParts.Spawn(bodyNew);
         // The body, unlike the head, is assumed to spawn successfully.
         bodyRef.Parent = BodySlot;
+        UpdatePartState(bodyRef);
 
         if (headRef != null)
         {
@@ -363,14 +378,16 @@ public sealed class CharacterCtrlFrame : CharacterCtrl
     {
         base.ActHug(walkAway,move);
 
-        if (headRef)
+        // A hug in place comes from ActHugThenIdle, which drives the parts itself under its
+        // Animate gate.
+        if (move && headRef)
         {
-            headRef.ActHug(walkAway, true);
+            headRef.ActHug(walkAway, move);
         }
 
-        if (bodyRef)
+        if (move && bodyRef)
         {
-            bodyRef.ActHug(walkAway, true);
+            bodyRef.ActHug(walkAway, move);
         }
     }
 

@@ -179,11 +179,13 @@ public class GameplayModeRain : IGameplayStrategy
             {
                 pc.FacingRight = false;
                 arrowKeys.LeftIsDown.Value = true;
+                arrowKeys.RightIsDown.Value = false;
             }
             else if (x > 0f)
             {
                 pc.FacingRight = true;
                 arrowKeys.RightIsDown.Value = true;
+                arrowKeys.LeftIsDown.Value = false;
             }
             if (x.Approx(0f))
             {

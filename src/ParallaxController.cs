@@ -23,6 +23,7 @@ public class ParallaxController : MonoBehaviour
     public event GameEvent OnMoveEnded;
 
     float movedOld;
+    Tweener tween;
     bool m_isMoving;
     bool isMoving { get { return m_isMoving; } set { m_isMoving = value; } }
 
@@ -109,6 +110,11 @@ public class ParallaxController : MonoBehaviour
         // Writes the field directly, so layers are not repositioned and OnMoved is not raised
         // here; the next change of Moved does both.
         moved = 0;
+        // A running Move is stopped, so it neither overwrites the reset offset nor fights a new one.
+        if (tween != null)
+        {
+            tween.Kill();
+        }
         OnReset.SafeCall();
         isMoving = false;
     }
@@ -161,7 +167,7 @@ public class ParallaxController : MonoBehaviour
         else
         {
             OnMoveStarted.SafeCall(amount);
-            Tweener tween = DOTween.To(() => Moved, m => Moved = m, moveTo, time);
+            tween = DOTween.To(() => Moved, m => Moved = m, moveTo, time);
             tween.SetEase(Ease.InOutQuad);
             tween.OnComplete(Move_OnComplete);
             tween.Play();

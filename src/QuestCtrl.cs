@@ -30,6 +30,8 @@ public class QuestCtrl : IInitializable {
     private int singleScore = 0;
     private int singleDays = 0;
     private int singleHelps = 0;
+    // Set while a completion waits to be paid, so later progress events start no second payout.
+    private bool completing = false;
     
     /// <summary>
     /// Set from outside; the completion coroutine waits until it equals OneCharacter before paying.
@@ -236,6 +238,10 @@ public class QuestCtrl : IInitializable {
     }
 
     private void QuestCompleted() {
+        if(completing)
+            return;
+
+        completing = true;
         Timing.RunCoroutine(WaitingForQuestCompleted());
     }
 
@@ -250,12 +256,15 @@ public class QuestCtrl : IInitializable {
         if(fsm.CurrentState == EGameState.Gameplay) {
             while(ModeHack != EGameplayModeState.OneCharacter) {
                 if(fsm.CurrentState != EGameState.Gameplay) {
+                    completing = false;
                     yield break;
                 }
 
                 yield return Timing.WaitForSeconds(0.1f);
             }
         }
+
+        completing = false;
 
         // The prize uses the current quest's rank; the hero is promoted only after that.
         player.AddQuestClovers(current.Prize);
@@ -322,7 +331,8 @@ public class QuestCtrl : IInitializable {
             profile.Save();
         }
 
-        if(profile.QuestsCompleted.Value == 1) {
+        // Only a reset timer that is not already running is started here.
+        if(profile.QuestsCompleted.Value == 1 && Timestamp.Now() >= profile.QuestResetTime.Value) {
             profile.QuestResetTime.Value = Timestamp.InFuture(TimeSpan.FromSeconds(factory.TimeToReset));
         }
 
@@ -420,14 +430,12 @@ public class QuestCtrl : IInitializable {
                 return profile.CumulativeHelps.Value;
             case EQuestType.CumulativeHugs:
                 return profile.CumulativeScore.Value;
-            // Single-run progress is read from the player's counters, not from this class's own
-            // counters.
             case EQuestType.SingleDays:
-                return player.DaysPlayed.Value;
+                return singleDays;
             case EQuestType.SingleHelps:
-                return player.HelpsUsed.Value;
+                return singleHelps;
             case EQuestType.SingleHugs:
-                return player.Score.Value;
+                return singleScore;
 
             default:
                 Debug.LogErrorFormat("Not implemented for Objective: {0}", current.Objective);

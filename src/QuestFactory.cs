@@ -46,12 +46,12 @@ public class QuestFactory {
         questCurrent.Value = profile.QuestValue.Value;
         DecoratePrize();
 
-        // Hero ids must lie in (Empty, heroesAll.Count) and rank in [0, MaxRank); anything else is
+        // Hero ids must lie in (Empty, heroesAll.Count) and rank in [0, MaxRank]; anything else is
         // treated as corrupted.
         if(questCurrent.Objective == EQuestType.Invalid ||
             questCurrent.Hero == HeroId.Incorrect ||
             questCurrent.Hero <= HeroId.Empty || (int)questCurrent.Hero >= heroesAll.Count ||
-            questCurrent.Rank < 0 || questCurrent.Rank >= ObservableRank.MaxRank ||
+            questCurrent.Rank < 0 || questCurrent.Rank > ObservableRank.MaxRank ||
             questCurrent.Value < 0) {
             Debug.LogWarningFormat("Corrupted quest. Recreating. objective={0}, hero={1}, value={2}", questCurrent.Objective, questCurrent.Hero, questCurrent.Value);
             questCurrent.Hero = HeroId.Incorrect;

@@ -344,6 +344,16 @@ public class FlowQuestTests : FlowTest
             Assert.True(Completed());
         }
 
+        // A help past the goal while the prize waits pays it once.
+        SetQuest(EQuestType.SingleHelps, 1, (HeroId)2, (HeroId)2);
+        Play();
+        PlayUntilInput();
+        Help();
+        Help();
+        Assert.True(Completed());
+        Wait(0.3f);
+        Assert.Equal(1, Profile.QuestsCompleted.Value);
+
         // Cumulative counters are kept across games and reset on completion.
         foreach ((EQuestType type, Action act, Func<int> counter, HeroId hero) in new (EQuestType, Action, Func<int>, HeroId)[] {
             (EQuestType.CumulativeHugs, Hug, () => Profile.CumulativeScore.Value, (HeroId)4),
@@ -381,6 +391,9 @@ public class FlowQuestTests : FlowTest
     [Fact]
     public void SavedQuestIsRestoredOrRecreatedWhenCorrupted()
     {
+        // A hero at the top rank is valid.
+        for (int i = 0; i < ObservableRank.MaxRank; i++)
+            Profile.HeroQuestRank.Promote((HeroId)2);
         Profile.QuestHero.Value = 2;
         Profile.QuestObjective.Value = (int)EQuestType.SingleDays;
         Profile.QuestValue.Value = 4;
@@ -404,7 +417,12 @@ public class FlowQuestTests : FlowTest
         next = Reboot();
         q = next.Get<QuestCtrl>().Current;
         Assert.True(q.Hero > HeroId.Empty && (int)q.Hero < next.Get<RepoHeroesAll>().Count, q.ToString());
+        // A restore keeps the running reset timer.
+        long reset = Timestamp.InFuture(TimeSpan.FromMinutes(1));
+        next.Get<Profile>().QuestResetTime.Value = reset;
+        next.Get<Profile>().Save();
         Assert.DoesNotContain("Corrupted quest", Log(() => next = Reboot()));
         Assert.Equal(q.Hero, next.Get<QuestCtrl>().Current.Hero);
+        Assert.Equal(reset, next.Get<Profile>().QuestResetTime.Value);
     }
 }

@@ -52,6 +52,10 @@ public class PartsTests : HostTest
 
         c.ActWalkIn();
         Assert.True(c.IsWalking && head.IsWalking);
+        // With animation off, a hug in place leaves the parts as they are.
+        c.Animate = false;
+        c.ActHugThenIdle();
+        Assert.True(c.IsWalking && head.IsWalking);
         Assert.True(Host.RunUntil(() => c.IsReady, 3f));
         Assert.False(c.IsWalking || head.IsWalking);
 
@@ -65,7 +69,10 @@ public class PartsTests : HostTest
         Assert.Same(head, headSlot.GetComponentInChildren<CharacterPartCtrl>());
 
         // A head reaching 15 px further left than the body (-45 against -30) widens the character
-        // and moves its pivot right by as much.
+        // and moves its pivot right by as much; the new parts take on the character's state.
+        next.FacingRight = true;
+        next.Shade = Color.green;
+        next.IsPlayer = true;
         next.Settings = new CharacterSettingsFrame
         {
             GlobalID = (HeroId)9,
@@ -75,6 +82,8 @@ public class PartsTests : HostTest
         };
         Assert.Equal(75f, next.Width);
         Assert.Equal(45f, next.PivotInSize.x);
+        foreach (CharacterPartCtrl p in next.GetComponentsInChildren<CharacterPartCtrl>())
+            Assert.True(p.FacingRight && p.IsPlayer && p.Shade == Color.green, p.name);
     }
 
     [Fact]
@@ -165,8 +174,11 @@ public class PartsTests : HostTest
         px.OnReset += () => resets++;
         Host.Get<BackgroundEvents>().Reset();
         Assert.Equal(0f, clouds.MovedSelf);
+        // A reset stops a running move.
+        px.Move(1f, 0.5f);
         px.ResetState();
-        Assert.Equal((0f, 1, false), (px.Moved, resets, px.IsMoving));
+        Host.RunUntil(() => false, 1f);
+        Assert.Equal((0f, 1, false, 1), (px.Moved, resets, px.IsMoving, ended));
     }
 
     [Fact]
