@@ -29,8 +29,7 @@ public class GameplayModeOneChar : IGameplayStrategy
     {
         get
         {
-            float value = difficulty.GetValue(DifficultyParam.EType.Time, player.Round.Value);
-            return value;
+            return difficulty.GetValue(DifficultyParam.EType.Time, player.Round.Value);
         }
     }
 

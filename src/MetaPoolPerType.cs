@@ -150,8 +150,7 @@ public class MetaPoolPerType<
             AddPool(poolableType, entry.Prefab, entry.Initial, entry.Grow);
         }
 
-        TPool pool = GetPool(poolableType);
-        return pool;
+        return GetPool(poolableType);
     }
 
     public void RecycleAllPools() {

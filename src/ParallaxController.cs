@@ -24,8 +24,7 @@ public class ParallaxController : MonoBehaviour
 
     float movedOld;
     Tweener tween;
-    bool m_isMoving;
-    bool isMoving { get { return m_isMoving; } set { m_isMoving = value; } }
+    bool isMoving;
 
 
     // Properties ################################

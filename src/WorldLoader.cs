@@ -53,9 +53,7 @@ public class WorldLoader : MonoBehaviour
             worldId = worldId % worldsCur.Count;
         }
 
-        WorldSettings new_world = worldsCur[worldId];
-
-        return new_world;
+        return worldsCur[worldId];
     }
 
     public void Load(int worldId)
@@ -66,7 +64,7 @@ public class WorldLoader : MonoBehaviour
             return;
         }
 
-        Timing.RunCoroutine(WorldChange_Async((string)new_world.SceneId));
+        Timing.RunCoroutine(WorldChange_Async(new_world.SceneId));
     }
 
     IEnumerator<float> WorldChange_Async(string worldNew)
