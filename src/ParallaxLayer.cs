@@ -209,7 +209,7 @@ public class ParallaxLayer : MonoBehaviour
         tweenOut = DOVirtual.Float(0, -90, .6f * rotationMultiplier, UpdateRotation)
                                 .SetEase(Ease.InOutQuart)
                                 .SetDelay(.45f - rotationDelay * 1.2f)
-                                .OnComplete(TweeenOut_OnComplete)
+                                .OnComplete(TweenOut_OnComplete)
                                 .Play();
 
     }
@@ -234,7 +234,7 @@ public class ParallaxLayer : MonoBehaviour
         tweenIn = null;
     }
 
-    void TweeenOut_OnComplete()
+    void TweenOut_OnComplete()
     {
         UpdateRotation(-90);
 
